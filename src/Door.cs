@@ -9,8 +9,8 @@ public class Door : MonoBehaviour
 
     public void Initialize(float doorWidth)
     {
-
-
+        _doorWidth = doorWidth;
+        _DivideDoorOnToParts();
     }
 
     private void _DivideDoorOnToParts()
@@ -19,8 +19,8 @@ public class Door : MonoBehaviour
         // Leftover width is spread as equal gaps. A 5.5 door with 1-wide blocks gives 5 blocks 0.1
         // apart, and a door narrower than one block gives none.
         float scaleCoefficent = (_doorWidth - blockNumber*BlockWidth)/ blockNumber;
-        // The first block is centred half a block in from the door's left edge.
-        Vector2 startPosition = new Vector2(-_doorWidth/2f + BlockWidth/2f, transform.position.y);
+        // The first block is centred half a block in from the door's left edge, on the door's line.
+        Vector2 startPosition = new Vector2(-_doorWidth/2f + BlockWidth/2f, 0f);
 
         for(int i = 0; i < blockNumber; i++)
         {

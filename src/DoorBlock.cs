@@ -15,6 +15,10 @@ public class DoorBlock : MonoBehaviour
 
     private void Awake()
     {
+        _animator = GetComponent<Animator>();
+        Active = true;
+        _destroyParticles = Resources.Load<GameObject>("DoorBlockDestroyParticles");
+        _destroyParticles2 = Resources.Load<GameObject>("DoorBlockDestroyParticles2");
     }
 
     public void Deactivate()

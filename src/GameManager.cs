@@ -212,6 +212,7 @@ public class GameManager : MonoBehaviour
     private void MainMenu()
     {
         Debug.Log(_storage.RatedCount);
+        _UIManager.ShowMainMenuUI();
         // The prompt appears once RatedCount is above the delay, and the count then restarts at 0.
         // From 0 with delay 20, that is every 22nd call.
         int delay = 0;
@@ -238,7 +239,6 @@ public class GameManager : MonoBehaviour
         MainMenuScore.text = _storage.Score.ToString();
         _tunnelManager.InMainMenu();
         _gameSpeedManager.SetMainMenuSpeed();
-        _UIManager.ShowMainMenuUI();
         _player.BeginInMainMenu(_tunnelManager.transform.up, Vector2.zero, Vector2.zero);
         AdsController.Instance.DestroyBanner();
     }

@@ -1,0 +1,8 @@
+public enum SkinElementState
+{
+    None,
+    InActive,
+    Active,
+    ForTrade,
+    Hide
+}
