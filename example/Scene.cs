@@ -89,24 +89,20 @@ public class Scene
 
         var enemyManager = _Child("Enemies", _panels["ShopEnemy"].transform).AddComponent<EnemyManager>();
         enemyManager.CoinNumberText = _Text("Coins", _panels["ShopEnemy"]);
-        enemyManager.SkinPrefabs = EnemyPrices.Select((price, i) =>
+        enemyManager.SkinPrefabs = _ShopElements<EnemyElement>("Enemy", EnemyPrices, (element, price, priceText) =>
         {
-            var element = _ShopElement<EnemyElement>("Enemy" + i);
             element.EnemyPrice = price;
-            element.PriceText = element.GetComponentInChildren<TextMeshProUGUI>();
-            return element;
-        }).ToList();
+            element.PriceText = priceText;
+        });
         GameManager.EnemyManager = enemyManager;
 
         var skinManager = _Child("Skins", _panels["ShopPlayer"].transform).AddComponent<SkinManager>();
         skinManager.CoinNumberText = _Text("Coins", _panels["ShopPlayer"]);
-        skinManager.SkinPrefabs = SkinPrices.Select((price, i) =>
+        skinManager.SkinPrefabs = _ShopElements<SkinElement>("Skin", SkinPrices, (element, price, priceText) =>
         {
-            var element = _ShopElement<SkinElement>("Skin" + i);
             element.SkinPrice = price;
-            element.PriceText = element.GetComponentInChildren<TextMeshProUGUI>();
-            return element;
-        }).ToList();
+            element.PriceText = priceText;
+        });
         GameManager.SkinManager = skinManager;
 
         GameManager.RealShopManager = _panels["RealShop"].AddComponent<RealShopManager>();
@@ -208,13 +204,19 @@ public class Scene
         return body;
     }
 
-    private static T _ShopElement<T>(string name) where T : Component
+    /// <summary>Shop element prefabs, one a price, each with its Animator, Button and price text.</summary>
+    private static List<T> _ShopElements<T>(string name, int[] prices, Action<T, int, TextMeshProUGUI> setFields) where T : Component
     {
-        GameObject element = Engine.Prefab(name);
-        element.AddComponent<Animator>();
-        element.AddComponent<Button>();
-        _Text("Price", element);
-        return element.AddComponent<T>();
+        return prices.Select((price, i) =>
+        {
+            GameObject element = Engine.Prefab(name + i);
+            element.AddComponent<Animator>();
+            element.AddComponent<Button>();
+            TextMeshProUGUI priceText = _Text("Price", element);
+            T shopElement = element.AddComponent<T>();
+            setFields(shopElement, price, priceText);
+            return shopElement;
+        }).ToList();
     }
 
     public string Screen

@@ -155,9 +155,13 @@ public class GameTests : IDisposable
         Assert.Contains("Effects: PowerWave", _output.ToString());
         Assert.All(enemies, e => Assert.True(e.IsDestroyed));
         Assert.Equal("3", Text("Score"));
+        Assert.Contains("Progress 15%", _scene.Describe());
         Assert.Empty(spike.GetComponentsInChildren<Spike>());
         // Each enemy drops 0 or 1 point, and what it drops flies to the player.
         Assert.InRange(int.Parse(Text("UpgradePoints")), 1, 3);
+        Do("PauseButton", "PauseRestartButton");
+        Assert.Equal("0", Text("Score"));
+        Assert.Contains("Progress 0%", _scene.Describe());
     }
 
     [Fact]
@@ -175,11 +179,15 @@ public class GameTests : IDisposable
         Do("wait 0.1");
         PlaceEnemy(1f);
         PlaceEnemy(2f);
-        Do("wait 1");
+        Do("wait 3");
         Die();
         Assert.Equal("GameOverWithout", _scene.Screen);
         // The extra wave of the continue took the first killer, the hit's wave the other two.
         Assert.Equal("3", Text("GameOverScoreWithout"));
+        Do("GameOverWithoutRestartButton");
+        Assert.Equal("GameMenu", _scene.Screen);
+        Die();
+        Assert.Equal("GameOverContinue", _scene.Screen);
 
         Restart();
         Assert.Equal("3", Text("MainMenuScore"));
@@ -194,6 +202,10 @@ public class GameTests : IDisposable
         Die();
         Assert.Equal("GameOverContinue", _scene.Screen);
         Do("GameOverContinueToMainMenuButton", "wait 1", "StartButton");
+        Die();
+        Do("GameOverContinueContinueButton", "wait 1");
+        Die();
+        Do("GameOverWithoutToMainMenuButton", "wait 1", "StartButton");
         Die();
         Assert.Equal("GameOverContinue", _scene.Screen);
     }
@@ -278,6 +290,8 @@ public class GameTests : IDisposable
 
         Do("skin 1");
         Assert.Contains("Skin0 InActive 0 | Skin1 Active 15 | Skin2 ForTrade 30", _scene.Describe());
+        Do("ToMainMenuFromShopPlayerButton");
+        Assert.Equal("MainMenu", _scene.Screen);
 
         Restart();
         Assert.Equal(new[] { "Skin1" }, _scene.Player.GetComponentsInChildren<Transform>().Select(t => t.gameObject.name).Where(n => n.StartsWith("Skin")));
@@ -295,7 +309,10 @@ public class GameTests : IDisposable
     [Fact]
     public void RatePromptComesOnThe22ndVisitAndAfter100OnceRated()
     {
-        for (int visit = 2; visit <= 21; visit++)
+        Do("ShowRateButton");
+        Assert.Equal("Rate", _scene.Screen);
+        Do("ToMainMenuFromRateButton");
+        for (int visit = 3; visit <= 21; visit++)
         {
             Do("ToRealShopFromMainMenuButton", "ToMainMenuFromRealShopButton");
         }
