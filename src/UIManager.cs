@@ -15,15 +15,50 @@ public class UIManager : MonoBehaviour
     public GameObject RateUI;
     public GameObject RealShopUI;
 
-    public void ShowMainMenuUI() { _Show(MainMenuUI); }
-    public void ShowGameMenuUI() { _Show(GameMenuUI); }
-    public void ShowPause() { _Show(PauseUI); }
-    public void ShowGameOverContinue() { _Show(GameOverContinueUI); }
-    public void ShowGameOverWithout() { _Show(GameOverWithoutUI); }
-    public void ShowShopPlayerUI() { _Show(ShopPlayerUI); }
-    public void ShowShopEnemyUI() { _Show(ShopEnemyUI); }
-    public void ShowRate() { _Show(RateUI); }
-    public void ShowRealShop() { _Show(RealShopUI); }
+    public void ShowMainMenuUI()
+    {
+        _Show(MainMenuUI);
+    }
+
+    public void ShowGameMenuUI()
+    {
+        _Show(GameMenuUI);
+    }
+
+    public void ShowPause()
+    {
+        _Show(PauseUI);
+    }
+
+    public void ShowGameOverContinue()
+    {
+        _Show(GameOverContinueUI);
+    }
+
+    public void ShowGameOverWithout()
+    {
+        _Show(GameOverWithoutUI);
+    }
+
+    public void ShowShopPlayerUI()
+    {
+        _Show(ShopPlayerUI);
+    }
+
+    public void ShowShopEnemyUI()
+    {
+        _Show(ShopEnemyUI);
+    }
+
+    public void ShowRate()
+    {
+        _Show(RateUI);
+    }
+
+    public void ShowRealShop()
+    {
+        _Show(RealShopUI);
+    }
 
     private void _Show(GameObject shownPanel)
     {

@@ -134,17 +134,12 @@ namespace UnityEngine
                 return asset;
             }
             string name = path.Split('/').Last();
-            if (typeof(T) == typeof(GameObject))
-            {
-                return (T)(Object)Engine.Prefab(name);
-            }
-            if (typeof(Component).IsAssignableFrom(typeof(T)))
-            {
-                return (T)(Object)Engine.Prefab(name).AddComponent(typeof(T));
-            }
-            var placeholder = (T)Activator.CreateInstance(typeof(T), true);
+            Object placeholder = typeof(T) == typeof(GameObject) ? Engine.Prefab(name)
+                : typeof(Component).IsAssignableFrom(typeof(T)) ? Engine.Prefab(name).AddComponent(typeof(T))
+                : (Object)Activator.CreateInstance(typeof(T), true);
             placeholder.name = name;
-            return placeholder;
+            Register(path, (placeholder as Component)?.gameObject ?? placeholder);
+            return (T)placeholder;
         }
     }
 

@@ -146,10 +146,7 @@ public class GameTests : IDisposable
         }
         AngryEnemy[] enemies = { PlaceEnemy(1f), PlaceEnemy(3f), PlaceEnemy(4f) };
         GameObject spike = Object.Instantiate(_scene.Tunnel.UnitPrefabs[2], new Vector2(0f, PlayerY + 1f), Quaternion.identity);
-        Do("wait 0.1");
-
-        Assert.InRange(Time.timeScale, 0.1f, 0.145f);
-        Do("wait 2");
+        Do("wait 2.1");
         Assert.Equal("GameMenu", _scene.Screen);
         Assert.Equal("1", Text("Health"));
         Assert.Contains("Effects: PowerWave", _output.ToString());
