@@ -269,6 +269,8 @@ public class Scene
             .Concat(_ShopElements(panel).Select(e => e.gameObject.name + " " + e.GetComponent<Animator>().LastTrigger + " " + e.GetComponentInChildren<TextMeshProUGUI>().text));
         string buttons = string.Join(", ", Panels.First(p => p.panel == Screen).buttons);
         int enemies = UnityEngine.Object.FindObjectsOfType<Enemy>().Count(e => !e.IsDestroyed);
-        return $"[{Screen}] {string.Join(" | ", shown)}\n  buttons: {buttons}\n  player at {Player.transform.position.y:0.0}, enemies {enemies}, items {UnityEngine.Object.FindObjectsOfType<Item>().Length}, upgrade points {UnityEngine.Object.FindObjectsOfType<UpgradePoint>().Length}";
+        Door[] doors = UnityEngine.Object.FindObjectsOfType<Door>();
+        int openDoors = doors.Count(d => d.GetComponentsInChildren<DoorBlock>().All(b => !b.Active));
+        return $"[{Screen}] {string.Join(" | ", shown)}\n  buttons: {buttons}\n  player at {Player.transform.position.y:0.0}, enemies {enemies}, items {UnityEngine.Object.FindObjectsOfType<Item>().Length}, upgrade points {UnityEngine.Object.FindObjectsOfType<UpgradePoint>().Length}, doors open {openDoors} of {doors.Length}";
     }
 }

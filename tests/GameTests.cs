@@ -194,7 +194,10 @@ public class GameTests : IDisposable
     public void GameOverAlternationRestartsWithEachRun()
     {
         StartWithoutEnemies();
-        Die();
+        // The unit's spike stands on the player's line.
+        Object.Instantiate(_scene.Tunnel.UnitPrefabs[2], new Vector2(-2f, PlayerY), Quaternion.identity);
+        Do("wait 0.5");
+        Assert.Equal("GameOverContinue", _scene.Screen);
         Do("GameOverContinueRestartButton", "wait 0.5");
         Die();
         Assert.Equal("GameOverContinue", _scene.Screen);
