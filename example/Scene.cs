@@ -271,6 +271,6 @@ public class Scene
         int enemies = UnityEngine.Object.FindObjectsOfType<Enemy>().Count(e => !e.IsDestroyed);
         Door[] doors = UnityEngine.Object.FindObjectsOfType<Door>();
         int openDoors = doors.Count(d => d.GetComponentsInChildren<DoorBlock>().All(b => !b.Active));
-        return $"[{Screen}] {string.Join(" | ", shown)}\n  buttons: {buttons}\n  player at {Player.transform.position.y:0.0}, enemies {enemies}, items {UnityEngine.Object.FindObjectsOfType<Item>().Length}, upgrade points {UnityEngine.Object.FindObjectsOfType<UpgradePoint>().Length}, doors open {openDoors} of {doors.Length}";
+        return $"[{Screen}] {string.Join(" | ", shown)}\n  buttons: {buttons}\n  player in {Player.GetComponent<PlayerManager>().Skins.First(skin => skin.activeSelf).name} at {Player.transform.position.y:0.0}, enemies {enemies}, items {UnityEngine.Object.FindObjectsOfType<Item>().Length}, upgrade points {UnityEngine.Object.FindObjectsOfType<UpgradePoint>().Length}, doors open {openDoors} of {doors.Length}";
     }
 }
