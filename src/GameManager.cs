@@ -91,7 +91,7 @@ public class GameManager : MonoBehaviour
 
         // Pause button
         PauseButton.onClick.AddListener(GamePause);
-        PauseButton.onClick.AddListener(_PlayButtonClickSound);
+        PauseButton.onClick.AddListener(_PlayPauseClickSound);
 
         // Back to Main menu from Pause button
         PauseToMainMenuButton.onClick.AddListener(BackToMainMenuFromPause);
@@ -104,9 +104,6 @@ public class GameManager : MonoBehaviour
         // Continue Button
         PauseContinueButton.onClick.AddListener(GameContinue);
         PauseContinueButton.onClick.AddListener(_PlayButtonClickSound);
-
-        PauseButton.onClick.AddListener(GamePause);
-        PauseButton.onClick.AddListener(_PlayPauseClickSound);
 
         // Restart from GameOver menu
         GameOverContinueRestartButton.onClick.AddListener(GameRestart);

@@ -79,9 +79,9 @@ public class HealthLoseBomb : MonoBehaviour
             // both are 5, so it stays 5.
             float radius = Mathf.Lerp(5f, RadiusRage, dTime / SpreadColliderTime);
             _collider.radius = radius;
-            // Ends only when the elapsed time is within 0.05 of SpreadColliderTime. With 0.5, that
-            // window is 0.45 to 0.55.
-            if (Mathf.Abs(dTime - SpreadColliderTime) <= 0.05f)
+            // Ends once the elapsed time is within 0.05 of SpreadColliderTime or past it, so a long
+            // frame cannot skip the end. With 0.5, that is from 0.45 on.
+            if (dTime >= SpreadColliderTime - 0.05f)
             {
                 Deactivate();
             }
@@ -91,7 +91,7 @@ public class HealthLoseBomb : MonoBehaviour
             // The extra wave grows to 100 times RadiusRage, which is 5 to 500 with the defaults.
             float radius = Mathf.Lerp(5f, RadiusRage*100, dTime / SpreadColliderTime);
             _collider.radius = radius;
-            if (Mathf.Abs(dTime - SpreadColliderTime) <= 0.05f)
+            if (dTime >= SpreadColliderTime - 0.05f)
             {
                 Deactivate();
             }

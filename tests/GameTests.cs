@@ -372,7 +372,10 @@ public class GameTests : IDisposable
         Assert.InRange(Time.timeScale, 0.1f, 0.145f);
         Do("wait 1");
         Assert.InRange(Time.timeScale, 0.15f, 0.95f);
+        // A third-second hitch jumps past the end of the spread, and the wave still ends.
+        Engine.Frame(1f / 3f);
         Do("wait 3");
+        Assert.False(_scene.Player.GetComponentInChildren<HealthLoseBomb>().GetComponent<CircleCollider2D>().enabled);
         Assert.Equal(1.001f, Time.timeScale, 4);
     }
 
