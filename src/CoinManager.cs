@@ -11,11 +11,11 @@ public class CoinManager : MonoBehaviour
     public TextMeshProUGUI CoinCounter;
 
     private int _coinNumber;
-    private Animator _cointCounterAnimator;
+    private Animator _coinCounterAnimator;
 
     private void Awake()
     {
-        _cointCounterAnimator = CoinCounter.GetComponent<Animator>();
+        _coinCounterAnimator = CoinCounter.GetComponent<Animator>();
         _coinNumber = 0;
         CoinCounter.text = _coinNumber.ToString();
     }
@@ -24,6 +24,6 @@ public class CoinManager : MonoBehaviour
     {
         _coinNumber+=1;
         CoinCounter.text = _coinNumber.ToString();
-        _cointCounterAnimator.SetTrigger("Take");
+        _coinCounterAnimator.SetTrigger("Take");
     }
 }

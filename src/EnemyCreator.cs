@@ -99,11 +99,11 @@ public class EnemyCreator : MonoBehaviour
 
     public void Clear()
     {
-        foreach (var Enemy in _enemies)
+        foreach (var enemy in _enemies)
         {
-            if (!Enemy.IsDestroyed)
+            if (!enemy.IsDestroyed)
             {
-                Enemy._DestroyObject();
+                enemy._DestroyObject();
             }
         }
 

@@ -36,10 +36,10 @@ public class ExperienceManager : MonoBehaviour
     /// <summary>
     /// Starts from a given score instead of zero. The best score is still read from storage.
     /// </summary>
-    public void Initialize(int _Score)
+    public void Initialize(int score)
     {
         BestScore = _storage.Score;
-        Score = _Score;
+        Score = score;
         UpdateTextField();
     }
 

@@ -3,14 +3,14 @@ using UnityEngine;
 public class HealthManager : MonoBehaviour
 {
     
-    private HealthPanel HealthPanel;
+    private HealthPanel _healthPanel;
 
     private int _initialHealth;
     private int _currentHealth;
 
     private void Awake()
     {
-        HealthPanel = FindObjectOfType<HealthPanel>();
+        _healthPanel = FindObjectOfType<HealthPanel>();
     }
 
     public void Initialize()
@@ -18,13 +18,13 @@ public class HealthManager : MonoBehaviour
         // Each run starts with one health, so the first LoseHealth without a pickup returns true.
         _initialHealth = 1;
         _currentHealth = _initialHealth;
-        HealthPanel.UpdateText(_currentHealth);
+        _healthPanel.UpdateText(_currentHealth);
     }
 
     public void CollectHealth()
     {
         _currentHealth += 1;
-        HealthPanel.UpdateText(_currentHealth);
+        _healthPanel.UpdateText(_currentHealth);
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class HealthManager : MonoBehaviour
     {
         bool isDestroyed = false;
         _currentHealth -= 1;
-        HealthPanel.UpdateText(_currentHealth);
+        _healthPanel.UpdateText(_currentHealth);
         if (_currentHealth <= 0)
         {
             isDestroyed = true;
