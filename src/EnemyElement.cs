@@ -69,12 +69,12 @@ public class EnemyElement : MonoBehaviour
             case SkinElementState.InActive:
                 break;
             case SkinElementState.ForTrade:
-                _BuySkin();
+                _BuyEnemy();
                 break;
         }
     }
 
-    private void _BuySkin()
+    private void _BuyEnemy()
     {
         _enemyManager.BuyEnemy(this);
     }

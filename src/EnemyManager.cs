@@ -12,7 +12,7 @@ public class EnemyManager : MonoBehaviour
 
     public List<EnemyElement> SkinPrefabs;
 
-    private List<EnemyElement> _skinElements;
+    private List<EnemyElement> _enemyElements;
 
     private int _activeEnemyNumber;
     private int _forTradeElementNumber;
@@ -34,26 +34,26 @@ public class EnemyManager : MonoBehaviour
         _coinNumber = _storage.CoinNumber;
         CoinNumberText.text = _coinNumber.ToString();
 
-        _skinElements = new List<EnemyElement>();
+        _enemyElements = new List<EnemyElement>();
         int i = 0;
-        foreach (var skin in SkinPrefabs)
+        foreach (var enemyPrefab in SkinPrefabs)
         {
-            EnemyElement skinElement = Instantiate(skin, transform);
-            skinElement.Initialize(i);
+            EnemyElement enemyElement = Instantiate(enemyPrefab, transform);
+            enemyElement.Initialize(i);
             // Each element is enabled again in the next loop before SetState, so its Animator is
             // active when the trigger is set.
-            skinElement.gameObject.SetActive(false);
-            _skinElements.Add(skinElement);
+            enemyElement.gameObject.SetActive(false);
+            _enemyElements.Add(enemyElement);
             i++;
         }
 
         SkinElementState state = SkinElementState.InActive;
         i = 0;
 
-        foreach (var skinElement in _skinElements)
+        foreach (var enemyElement in _enemyElements)
         {
             state = SkinElementState.InActive;
-            skinElement.gameObject.SetActive(true);
+            enemyElement.gameObject.SetActive(true);
 
             if (i == _forTradeElementNumber)
             {
@@ -64,21 +64,21 @@ public class EnemyManager : MonoBehaviour
                 state = SkinElementState.Hide;
             }
 
-            skinElement.SetState(state);
+            enemyElement.SetState(state);
             i++;
         }
     }
 
     private void Clear()
     {
-        if (_skinElements == null || _skinElements.Count == 0)
+        if (_enemyElements == null || _enemyElements.Count == 0)
         {
             return;
         }
 
-        foreach (var skinElement in _skinElements)
+        foreach (var enemyElement in _enemyElements)
         {
-            Destroy(skinElement.gameObject);
+            Destroy(enemyElement.gameObject);
         }
     }
 
@@ -90,17 +90,17 @@ public class EnemyManager : MonoBehaviour
         {
             AudioManager.AudioManager.m_instance.PlaySFX("BuySkin");
             _coinNumber -= enemy.EnemyPrice;         
-            _skinElements[_forTradeElementNumber].SetState(SkinElementState.InActive);
+            _enemyElements[_forTradeElementNumber].SetState(SkinElementState.InActive);
             _activeEnemyNumber++;
             // Saved at once. EnemyCreator reads this value on each spawn, so the new type can
             // appear at the next spawn.
             _storage.ActiveEnemyNumber = _activeEnemyNumber;
             // After the last element is bought the index stays on it. Being InActive, that element
             // then ignores clicks.
-            if (_forTradeElementNumber + 1 < _skinElements.Count)
+            if (_forTradeElementNumber + 1 < _enemyElements.Count)
             {
                 _forTradeElementNumber += 1;
-                _skinElements[_forTradeElementNumber].SetState(SkinElementState.ForTrade);
+                _enemyElements[_forTradeElementNumber].SetState(SkinElementState.ForTrade);
             }
             _storage.CoinNumber = _coinNumber;
             CoinNumberText.text = _coinNumber.ToString();
