@@ -91,12 +91,12 @@ public class CameraManager : MonoBehaviour
         // Puts the virtual camera on the player projection, so following starts from there and not
         // from its last position.
         _camera.gameObject.transform.position = _playerProjection.transform.position;
-        // The reset camera stays enabled for one second. Invoke finds ResetCamera2 by name, so
-        // renaming that method breaks this without a compile error.
-        Invoke("ResetCamera2", 1f);
+        // The reset camera stays enabled for one second. Invoke finds FinishResetCamera by name,
+        // so renaming that method breaks this without a compile error.
+        Invoke("FinishResetCamera", 1f);
     }
 
-    private void ResetCamera2()
+    private void FinishResetCamera()
     {
         _ResetCamera.enabled = false;
         _camera.enabled = true;

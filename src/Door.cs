@@ -18,14 +18,14 @@ public class Door : MonoBehaviour
         int blockNumber = (int)(_doorWidth / BlockWidth);
         // Leftover width is spread as equal gaps. A 5.5 door with 1-wide blocks gives 5 blocks 0.1
         // apart, and a door narrower than one block gives none.
-        float scaleCoefficent = (_doorWidth - blockNumber*BlockWidth)/ blockNumber;
+        float blockGap = (_doorWidth - blockNumber*BlockWidth)/ blockNumber;
         // The first block is centred half a block in from the door's left edge, on the door's line.
         Vector2 startPosition = new Vector2(-_doorWidth/2f + BlockWidth/2f, 0f);
 
         for(int i = 0; i < blockNumber; i++)
         {
             GameObject blockGameObject = Instantiate(BlockBrefab, transform);
-            blockGameObject.transform.localPosition = startPosition + new Vector2(i*(BlockWidth + scaleCoefficent), 0f);
+            blockGameObject.transform.localPosition = startPosition + new Vector2(i*(BlockWidth + blockGap), 0f);
         }
     }
 

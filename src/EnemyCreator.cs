@@ -90,8 +90,8 @@ public class EnemyCreator : MonoBehaviour
             float speed = _currentCreationArea.AngryEnemySpeedInterval.RandomValue();
             angryEnemy.Initialize(speed);
             // x is spread across plus or minus halfWidth around position, and y is kept.
-            Vector2 position2 = new Vector2(position.x + Random.Range(-halfWidth, halfWidth), position.y);
-            angryEnemy.transform.position = position2;
+            Vector2 spawnPosition = new Vector2(position.x + Random.Range(-halfWidth, halfWidth), position.y);
+            angryEnemy.transform.position = spawnPosition;
             _angryEnemyValue = _currentCreationArea.AngryEnemySpawnInterval.RandomValue();
             _enemies.Add(angryEnemy);
         }

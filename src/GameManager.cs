@@ -66,8 +66,8 @@ public class GameManager : MonoBehaviour
     /// Count of MainMenu calls before the rate prompt appears: 20 until the player has rated, 100
     /// after.
     /// </summary>
-    private int ShowRateModalDelay1 = 20;
-    private int ShowRateModalDelay2 = 100;
+    private int _showRateModalDelayUnrated = 20;
+    private int _showRateModalDelayRated = 100;
 
     /// <summary>
     /// The Player object must be in the scene. Its PlayerManager and UpgradeManager are read from
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
         _gameSpeedManager.SetGameSpeed();
         _UIManager.ShowGameMenuUI();
 
-        _player.AwakeInMainMenu(_tunnelManager.transform.up, Vector2.zero, Vector2.zero);
+        _player.BeginInGame(_tunnelManager.transform.up, Vector2.zero, Vector2.zero);
         _cameraManager.SetCameraGame();
         AdsController.Instance.ShowBanner();
 
@@ -215,10 +215,10 @@ public class GameManager : MonoBehaviour
         int delay = 0;
         if (!_storage.IsRated)
         {
-            delay = ShowRateModalDelay1;
+            delay = _showRateModalDelayUnrated;
         } else
         {
-            delay = ShowRateModalDelay2;
+            delay = _showRateModalDelayRated;
 
         }
         if (_storage.RatedCount > delay)

@@ -38,7 +38,7 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Starts a run from the given place with full health and the saved coins.
     /// </summary>
-    public void AwakeInMainMenu(Vector2 direction, Vector2 position, Vector2 velocity)
+    public void BeginInGame(Vector2 direction, Vector2 position, Vector2 velocity)
     {
         _isInMainMenu = false;
         _healthManager.Initialize();
