@@ -6,7 +6,7 @@ public class ControllingCameraAspect : MonoBehaviour
     void Start()
     {
         float targetaspect = 1.5f;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         // For a 1920x1080 window this gives 1.78 / 1.5, about 1.19.
         float scaleheight = windowaspect / targetaspect;
         Camera camera = GetComponent<Camera>();

@@ -43,8 +43,8 @@ public class HealthLoseBomb : MonoBehaviour
 
         _speedManager.ActivateRage();
 
-        var particles1 = Instantiate(_particles1, transform.position, Quaternion.identity);
-        var particles2 = Instantiate(_particles2, transform.position, Quaternion.identity);
+        Instantiate(_particles1, transform.position, Quaternion.identity);
+        Instantiate(_particles2, transform.position, Quaternion.identity);
         _isActive = true;
     }
 
@@ -58,8 +58,8 @@ public class HealthLoseBomb : MonoBehaviour
 
         _speedManager.ActivateRage();
 
-        var particles1 = Instantiate(_particles1, transform.position, Quaternion.identity);
-        var particles2 = Instantiate(_particles2, transform.position, Quaternion.identity);
+        Instantiate(_particles1, transform.position, Quaternion.identity);
+        Instantiate(_particles2, transform.position, Quaternion.identity);
         _isActiveExtra = true;
     }
 

@@ -31,7 +31,6 @@ public class ItemCreator : MonoBehaviour
 
         };
 
-        Tunnel tunnelManager = GetComponent<Tunnel>();
         // The first countdowns are drawn here. An interval giving 3 spawns the first coin on the
         // third Compute call.
         _coinValue = CoinSpawnInterval.RandomValue();

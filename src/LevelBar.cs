@@ -31,7 +31,7 @@ public class LevelBar : MonoBehaviour
     public void UpdateValue(int value)
     {
         CoinNumberText.text = value.ToString();
-        ParticleSystem particles = Instantiate(_takeParticlesUI, UpgradePointUI.transform);
+        Instantiate(_takeParticlesUI, UpgradePointUI.transform);
     }
 
 }
